@@ -1,5 +1,6 @@
 namespace foo_ui_please {
 using System;
+using ConfigInt = global::ai;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
