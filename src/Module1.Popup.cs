@@ -181,8 +181,11 @@ internal partial class Module1
 				break;
 			case "Context menu":
 				ContextMenuStrip menu = new ContextMenuStrip();
-				foreach (string name in GetContextCommandNames()) menu.Items.Add(name);
-				menu.ItemClicked += (sender, args) => PlayerApi->contextmenu->execute(PlayerApi->playback->get_now_playing(), args.ClickedItem.Text);
+				foreach (string name in GetContextCommandNames())
+				{
+					string command = name;
+					menu.Items.Add(command, null, (sender, args) => PlayerApi->contextmenu->execute(PlayerApi->playback->get_now_playing(), command));
+				}
 				GetPopUp().ContextMenuStrip = menu;
 				menu.Show(Cursor.Position);
 				break;

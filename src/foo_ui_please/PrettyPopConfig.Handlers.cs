@@ -51,11 +51,12 @@ namespace foo_ui_please
 			Combo.SelectedIndex = Index >= 0 ? Index : Combo.Items.Count - 1;
 		}
 
+		/// <summary>Each display shows its track bar's time in ms.</summary>
 		private void ShowFadeTimes()
 		{
-			FadeInDisplay.Text = (FadeInAdjust.Value * 100) + " ms";
-			FadeStayDisplay.Text = (FadeStayAdjust.Value * 100) + " ms";
-			FadeOutDisplay.Text = (FadeOutAdjust.Value * 100) + " ms";
+			FadeInDisplay.Text = (FadeInAdjust.Value * 100).ToString();
+			FadeStayDisplay.Text = (FadeStayAdjust.Value * 100).ToString();
+			FadeOutDisplay.Text = (FadeOutAdjust.Value * 100).ToString();
 		}
 
 		unsafe private void NoFadeCheck_CheckedChanged(object sender, System.EventArgs e)

@@ -81,7 +81,7 @@ public unsafe class Player : Form
 		Controls.Add(buttons);
 		Controls.Add(menu);
 		MainMenuStrip = menu;
-		FormClosing += (s, e) => SaveSettings();
+		FormClosing += (s, e) => SaveSettings(Store);
 	}
 
 	static void Log(string text) => Console.WriteLine("[player] " + text);
@@ -118,17 +118,7 @@ public unsafe class Player : Form
 			client = null;
 			return;
 		}
-		string store = Path.Combine(profileDir, "foo_prettypop.cfg");
-		if (File.Exists(store))
-		{
-			using (var file = File.OpenRead(store))
-			{
-				var reader = foobar2000_io.stream_reader.create(file);
-				((delegate*<c.foobar2000_client_impl*, foobar2000_io.stream_reader*, foobar2000_io.abort_callback*, void>)client->set_config)(client, reader, null);
-				foobar2000_io.stream_reader.destroy(reader);
-			}
-			Log("settings read from " + store);
-		}
+		if (File.Exists(Store)) ReadSettings(Store);
 		((delegate*<c.foobar2000_client_impl*, bool, void>)client->services_init)(client, true);
 		var list = ((delegate*<c.foobar2000_client_impl*, service_factory_base*>)client->get_service_list)(client);
 		for (var f = list; f != null; f = f->next)
@@ -144,12 +134,25 @@ public unsafe class Player : Form
 
 	static T* New<T>() where T : unmanaged { var p = (T*)Marshal.AllocHGlobal(sizeof(T)); *p = default; return p; }
 
-	/// <summary>Asks the client for its settings and stores them in the profile folder.</summary>
-	public void SaveSettings()
+	public string Store => Path.Combine(profileDir, "foo_prettypop.cfg");
+
+	/// <summary>Hands the stored settings back to the client.</summary>
+	public void ReadSettings(string store)
+	{
+		using (var file = File.OpenRead(store))
+		{
+			var reader = foobar2000_io.stream_reader.create(file);
+			((delegate*<c.foobar2000_client_impl*, foobar2000_io.stream_reader*, foobar2000_io.abort_callback*, void>)client->set_config)(client, reader, null);
+			foobar2000_io.stream_reader.destroy(reader);
+		}
+		Log("settings read from " + store);
+	}
+
+	/// <summary>Asks the client for its settings and stores them (in the profile folder at exit).</summary>
+	public void SaveSettings(string store)
 	{
 		if (client == null) return;
-		Directory.CreateDirectory(profileDir);
-		string store = Path.Combine(profileDir, "foo_prettypop.cfg");
+		Directory.CreateDirectory(Path.GetDirectoryName(store));
 		using (var file = File.Create(store))
 		{
 			var writer = foobar2000_io.stream_writer.create(file);
@@ -256,6 +259,7 @@ public unsafe class Player : Form
 			Log("preferences page created: " + name);
 		}
 		window.Show(this);
+		foreach (Control page in window.Controls) window.ClientSize = page.Size;
 		return window;
 	}
 

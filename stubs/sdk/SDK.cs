@@ -16,6 +16,7 @@ namespace foobar2000_io
 		/// <summary>Reads up to size bytes; fewer come back only at the end of the stream.</summary>
 		public uint read(void* buffer, uint size, abort_callback* abort)
 		{
+			if (size == 0) return 0;
 			var s = (Stream)GCHandle.FromIntPtr(stream).Target;
 			var b = new byte[size];
 			int n = 0, r;
@@ -32,6 +33,7 @@ namespace foobar2000_io
 		public static stream_writer* create(Stream s) { var w = (stream_writer*)Marshal.AllocHGlobal(sizeof(stream_writer)); w->stream = GCHandle.ToIntPtr(GCHandle.Alloc(s)); return w; }
 		public void write(void* buffer, uint size, abort_callback* abort)
 		{
+			if (size == 0) return;
 			var b = new byte[size];
 			Marshal.Copy((IntPtr)buffer, b, 0, (int)size);
 			((Stream)GCHandle.FromIntPtr(stream).Target).Write(b, 0, (int)size);

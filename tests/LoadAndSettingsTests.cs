@@ -1,0 +1,42 @@
+using System.IO;
+using System.Linq;
+using foo_ui_please;
+using Xunit;
+
+[Collection("player")]
+public class LoadAndSettingsTests
+{
+	readonly PlayerFixture fx;
+	public LoadAndSettingsTests(PlayerFixture fx) { this.fx = fx; fx.Reset(); }
+
+	[Fact]
+	public void PlayerLoadsTheComponentThroughItsExportAndFindsItsServices()
+	{
+		Assert.Equal(73u, fx.Player.ClientVersion);
+		Assert.Single(fx.Player.Callbacks);
+		Assert.Single(fx.Player.Pages);
+		Assert.Single(fx.Player.Menus);
+	}
+
+	[Fact]
+	public void SettingsAreStoredAndReadBackAndATruncatedStoreIsSkipped()
+	{
+		string store = Path.Combine(fx.Profile, "changed.cfg");
+		PrettyPopConfig page = fx.OpenPage();
+		fx.Ui(() => { page.OpacCombo.SelectedIndex = 9; page.LeftButtonCombo.SelectedIndex = 5; PlayerFixture.Raise(page.LeftButtonCombo, "OnSelectionChangeCommitted"); });
+		fx.Ui(() => fx.Player.SaveSettings(store));
+		fx.Reset();
+		Assert.Equal("80%", fx.Ui(() => fx.OpenPage().OpacCombo.Text));
+
+		fx.Ui(() => fx.Player.ReadSettings(store));
+		page = fx.OpenPage();
+		Assert.Equal("50%", fx.Ui(() => page.OpacCombo.Text));
+		Assert.Equal("Next", fx.Ui(() => page.LeftButtonCombo.Text));
+
+		fx.Reset();
+		byte[] data = File.ReadAllBytes(store);
+		File.WriteAllBytes(store, data.Take(data.Length - 3).ToArray());
+		fx.Ui(() => fx.Player.ReadSettings(store));
+		Assert.Equal("50%", fx.Ui(() => fx.OpenPage().OpacCombo.Text));
+	}
+}

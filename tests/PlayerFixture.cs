@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using foo_ui_please;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The player stand-in with the sample playlist, run on its own UI thread as the program runs
+/// it, with the component loaded through its export. Each test starts from the defaults.
+/// </summary>
+public class PlayerFixture : IDisposable
+{
+	public Player Player;
+	public readonly string Profile = Path.Combine(Path.GetTempPath(), "prettypop-tests-" + Guid.NewGuid().ToString("N"));
+	public string Defaults => Path.Combine(Profile, "defaults.cfg");
+
+	public PlayerFixture()
+	{
+		string dir = AppDomain.CurrentDomain.BaseDirectory;
+		var ready = new ManualResetEventSlim();
+		var thread = new Thread(() =>
+		{
+			Player = new Player(Path.Combine(dir, "sample", "playlist.tsv"), Profile);
+			Player.LoadComponent(Path.Combine(dir, "foo_prettypop.dll"));
+			Player.SaveSettings(Defaults);
+			Player.Shown += (s, e) => ready.Set();
+			Application.Run(Player);
+		});
+		thread.IsBackground = true;
+		thread.SetApartmentState(ApartmentState.STA);
+		thread.Start();
+		Assert.True(ready.Wait(30000), "the player did not start");
+	}
+
+	public void Ui(Action action) => Player.Invoke(action);
+	public T Ui<T>(Func<T> func) => (T)Player.Invoke(func);
+
+	/// <summary>Stops playback, closes other windows and hands the default settings back.</summary>
+	public void Reset()
+	{
+		Ui(() =>
+		{
+			Player.Stop(0);
+			Player.WindowState = FormWindowState.Normal;
+			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Player && !(f is InfoPopUp)).ToList()) f.Close();
+			Player.ReadSettings(Defaults);
+		});
+	}
+
+	public InfoPopUp Popup => Ui(() => Application.OpenForms.OfType<InfoPopUp>().FirstOrDefault());
+	public bool PopupShown => Ui(() => Popup != null && Popup.Visible);
+
+	/// <summary>Opens the Preferences window and returns the component's page in it.</summary>
+	public PrettyPopConfig OpenPage() => Ui(() => Player.ShowPreferences().Controls.OfType<PrettyPopConfig>().Single());
+
+	/// <summary>Waits, letting the UI thread run, until the condition holds.</summary>
+	public bool WaitFor(Func<bool> condition, int ms = 8000)
+	{
+		for (int waited = 0; waited < ms; waited += 25)
+		{
+			if (Ui(condition)) return true;
+			Thread.Sleep(25);
+		}
+		return false;
+	}
+
+	/// <summary>Raises a protected event method (a user's commit or scroll).</summary>
+	public static void Raise(Control control, string method) =>
+		control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+
+	/// <summary>Finds a modal window the UI thread opened, lets the test act on it, then waits for it to close.</summary>
+	public void OnModal<T>(Action start, Action<T> act) where T : Form
+	{
+		Player.BeginInvoke(start);
+		Assert.True(WaitFor(() => Application.OpenForms.OfType<T>().Any()), typeof(T).Name + " did not open");
+		Ui(() => act(Application.OpenForms.OfType<T>().First()));
+		Assert.True(WaitFor(() => !Application.OpenForms.OfType<T>().Any()), typeof(T).Name + " did not close");
+	}
+
+	public void Dispose()
+	{
+		Ui(() => Player.Close());
+		Directory.Delete(Profile, true);
+	}
+}
+
+[CollectionDefinition("player")]
+public class PlayerCollection : ICollectionFixture<PlayerFixture> { }
