@@ -47,6 +47,7 @@ public class PlayerFixture : IDisposable
 		{
 			Player.Stop(0);
 			Player.WindowState = FormWindowState.Normal;
+			Player.Minimized = false;
 			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Player && !(f is InfoPopUp)).ToList()) f.Close();
 			Player.ReadSettings(Defaults);
 		});
@@ -67,6 +68,16 @@ public class PlayerFixture : IDisposable
 			Thread.Sleep(25);
 		}
 		return false;
+	}
+
+	/// <summary>What the player prints while the action runs on its UI thread.</summary>
+	public string Output(Action action)
+	{
+		var printed = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(printed);
+		try { Ui(action); } finally { Console.SetOut(console); }
+		return printed.ToString();
 	}
 
 	/// <summary>Raises a protected event method (a user's commit or scroll).</summary>

@@ -20,6 +20,8 @@ public unsafe class Player : Form
 	public List<Dictionary<string, string>> Tracks = new List<Dictionary<string, string>>();
 	public int Playing = -1;
 	public bool Paused;
+	/// <summary>Kept by the player too: without a window manager the window state stays Normal.</summary>
+	public bool Minimized;
 	public ListBox PlaylistBox = new ListBox();
 	public ToolStripMenuItem ComponentMenu = new ToolStripMenuItem("Components");
 	public TextBox TagText = new TextBox();
@@ -69,7 +71,7 @@ public unsafe class Player : Form
 		Add("Previous", Previous);
 		Add("Next", Next);
 		Add("Preferences", () => ShowPreferences());
-		Add("Minimize", () => WindowState = FormWindowState.Minimized);
+		Add("Minimize", Minimize);
 		TagText.Width = 140;
 		TagText.Text = "title=Live Version";
 		buttons.Controls.Add(TagText);
@@ -82,6 +84,8 @@ public unsafe class Player : Form
 		Controls.Add(menu);
 		MainMenuStrip = menu;
 		FormClosing += (s, e) => SaveSettings(Store);
+		Resize += (s, e) => Minimized |= WindowState == FormWindowState.Minimized;
+		Activated += (s, e) => Minimized = WindowState == FormWindowState.Minimized;
 	}
 
 	static void Log(string text) => Console.WriteLine("[player] " + text);
@@ -296,12 +300,20 @@ public unsafe class Player : Form
 	static void ApiPrevious() { Log("playback: previous"); Current.Previous(); }
 	static metadb_handle* ApiNowPlaying() => Current.Playing < 0 ? null : Current.Handle(Current.Playing);
 	static bool ApiIsPaused() => Current.Paused;
-	static bool ApiIsMinimized() => Current.WindowState == FormWindowState.Minimized;
+	static bool ApiIsMinimized() => Current.Minimized;
+
+	public void Minimize()
+	{
+		Log("main window: minimize");
+		Minimized = true;
+		WindowState = FormWindowState.Minimized;
+	}
 
 	static void ApiActivate()
 	{
 		Log("main window: activate");
 		Current.WindowState = FormWindowState.Normal;
+		Current.Minimized = false;
 		Current.Activate();
 		Current.BringToFront();
 	}
