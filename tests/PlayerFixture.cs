@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -16,6 +17,7 @@ using Xunit;
 public class PlayerFixture : IDisposable
 {
 	public Player Player;
+	List<Dictionary<string, string>> playlist;
 	public readonly string Profile = Path.Combine(Path.GetTempPath(), "prettypop-tests-" + Guid.NewGuid().ToString("N"));
 	public string Defaults => Path.Combine(Profile, "defaults.cfg");
 
@@ -28,6 +30,7 @@ public class PlayerFixture : IDisposable
 			Player = new Player(Path.Combine(dir, "sample", "playlist.tsv"), Profile);
 			Player.LoadComponent(Path.Combine(dir, "foo_prettypop.dll"));
 			Player.SaveSettings(Defaults);
+			playlist = Player.Tracks.Select(t => new Dictionary<string, string>(t)).ToList();
 			Player.Shown += (s, e) => ready.Set();
 			Application.Run(Player);
 		});
@@ -40,7 +43,7 @@ public class PlayerFixture : IDisposable
 	public void Ui(Action action) => Player.Invoke(action);
 	public T Ui<T>(Func<T> func) => (T)Player.Invoke(func);
 
-	/// <summary>Stops playback, closes other windows and hands the default settings back.</summary>
+	/// <summary>Stops playback, closes other windows, hands the default settings back and undoes tag changes.</summary>
 	public void Reset()
 	{
 		Ui(() =>
@@ -50,6 +53,7 @@ public class PlayerFixture : IDisposable
 			Player.Minimized = false;
 			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Player && !(f is InfoPopUp)).ToList()) f.Close();
 			Player.ReadSettings(Defaults);
+			for (int i = 0; i < playlist.Count; i++) Player.Tracks[i] = new Dictionary<string, string>(playlist[i]);
 		});
 	}
 
