@@ -445,7 +445,7 @@ public partial class InfoPopUp : MattCustomForm
 	private unsafe void Main_OnPaint(Object Sender, PaintEventArgs e)
 	{
 		StringFormat SF = new StringFormat();
-		StringFormat MBrivaLio = StringFormat.GenericTypographic;
+		StringFormat MBrivaLio = new StringFormat(StringFormat.GenericTypographic);
 		MBrivaLio.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.NoClip;
 		Label[] Labels = {ArtistLabel, TitleLabel, AlbumLabel, FormatLabel};
 		
