@@ -62,6 +62,7 @@ public unsafe class Player : Form
 		ClientSize = new Size(560, 320);
 		var menu = new MenuStrip();
 		ComponentMenu.DropDownOpening += (s, e) => FillComponentMenu();
+		menu.Items.Add(new ToolStripMenuItem("File", null, new ToolStripMenuItem("Exit", null, (s, e) => Close())));
 		menu.Items.Add(ComponentMenu);
 		var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 64 };
 		void Add(string label, Action action) { var b = new Button { Text = label, AutoSize = true }; b.Click += (s, e) => action(); buttons.Controls.Add(b); }
