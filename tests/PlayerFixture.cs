@@ -49,6 +49,7 @@ public class PlayerFixture : IDisposable
 		Ui(() =>
 		{
 			Player.Stop(0);
+			Player.ComponentMenu.HideDropDown();
 			Player.WindowState = FormWindowState.Normal;
 			Player.Minimized = false;
 			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Player && !(f is InfoPopUp)).ToList()) f.Close();

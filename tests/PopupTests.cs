@@ -82,10 +82,11 @@ public class PopupTests
 		Play(0);
 		Assert.False(fx.PopupShown);
 		fx.Ui(() => fx.Player.Minimize());
-		Play(1);
-		Assert.True(fx.PopupShown);
+		InfoPopUp p = Play(1);
+		Assert.True(fx.WaitFor(() => p.Opacity == 0.8));
 		Play(2);
 		Assert.True(fx.PopupShown);
+		Assert.Equal(0.8, fx.Ui(() => p.Opacity));
 		fx.Ui(() => fx.Player.Stop(0));
 		Assert.False(fx.PopupShown);
 		fx.Ui(() => fx.Player.ComponentMenu.DropDownItems[3].PerformClick());
