@@ -46,15 +46,16 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void ArtOffTakesNoWidthAndAnyArtOffSkipsOtherKinds()
+	public void ArtOffTakesNoWidthAnyArtOffSkipsOtherKindsAndNoTitlebarHidesTheCaption()
 	{
 		PrettyPopConfig page = fx.OpenPage();
 		InfoPopUp p = Play(0);
 		int withArt = fx.Ui(() => p.ClientSize.Width);
-		fx.Ui(() => { page.MinWidthNum.Value = 25; page.ArtEnableCheck.Checked = false; });
+		fx.Ui(() => { page.MinWidthNum.Value = 25; page.ArtEnableCheck.Checked = false; page.HideTBCheck.Checked = true; });
 		Play(0);
 		fx.Ui(() =>
 		{
+			Assert.Equal(FormBorderStyle.None, p.FormBorderStyle);
 			Assert.Equal(0, p.AlbumPic.Width + p.MiddleSeparator.Width);
 			Assert.Null(p.TheArtImage);
 			Assert.True(p.ClientSize.Width < withArt);
