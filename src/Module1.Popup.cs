@@ -39,7 +39,6 @@ internal partial class Module1
 	internal unsafe static void OnPlaybackDynamicInfoTrack(play_callback_uitest* e)
 	{
 		if (OnDynamic->Value != 0 && ShouldShow()) ShowPopUp(PlayerApi->playback->get_now_playing());
-		else if (FullDyn->Value != 0) RefreshText(PlayerApi->playback->get_now_playing());
 	}
 
 	/// <summary>With EvenMin 0 the pop-up only shows while the player's main window is minimized.</summary>
