@@ -35,8 +35,7 @@ public class LoadAndSettingsTests
 		fx.Ui(() =>
 		{
 			page.OpacCombo.SelectedIndex = 9;
-			page.LeftButtonCombo.SelectedIndex = 5;
-			PlayerFixture.Raise(page.LeftButtonCombo, "OnSelectionChangeCommitted");
+			PlayerFixture.Choose(page.LeftButtonCombo, 5);
 			fx.Player.ComponentMenu.DropDownItems[3].PerformClick();
 			fx.Player.SaveSettings(store);
 		});

@@ -85,8 +85,21 @@ public class PlayerFixture : IDisposable
 		return printed.ToString();
 	}
 
-	/// <summary>Raises a protected event method (a user's commit or scroll).</summary>
-	public static void Raise(Control control, string method) =>
+	/// <summary>Picks the combo item as a user does: the selection, then its commit.</summary>
+	public static void Choose(ComboBox combo, int index)
+	{
+		combo.SelectedIndex = index;
+		Raise(combo, "OnSelectionChangeCommitted");
+	}
+
+	/// <summary>Moves the track bar as a user does: the value, then its scroll.</summary>
+	public static void Slide(TrackBar bar, int value)
+	{
+		bar.Value = value;
+		Raise(bar, "OnScroll");
+	}
+
+	static void Raise(Control control, string method) =>
 		control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
 
 	/// <summary>Finds a modal window the UI thread opened, lets the test act on it, then waits for it to close.</summary>

@@ -122,10 +122,8 @@ public class PopupTests
 		fx.Ui(() =>
 		{
 			page.FadeInAdjust.Value = 2;
-			page.FadeStayAdjust.Value = 6;
-			PlayerFixture.Raise(page.FadeStayAdjust, "OnScroll");
-			page.FadeOutAdjust.Value = 2;
-			PlayerFixture.Raise(page.FadeOutAdjust, "OnScroll");
+			PlayerFixture.Slide(page.FadeStayAdjust, 6);
+			PlayerFixture.Slide(page.FadeOutAdjust, 2);
 		});
 		InfoPopUp p = Play(0);
 		Assert.True(fx.Ui(() => p.Opacity < 0.8));
@@ -196,11 +194,11 @@ public class PopupTests
 		fx.Ui(() => p.InfoPopUp_MouseUp(p, At(MouseButtons.Middle)));
 		Assert.False(fx.PopupShown);
 
-		fx.Ui(() => { page.MiddleButtonCombo.SelectedIndex = 4; PlayerFixture.Raise(page.MiddleButtonCombo, "OnSelectionChangeCommitted"); });
+		fx.Ui(() => PlayerFixture.Choose(page.MiddleButtonCombo, 4));
 		fx.Ui(() => { fx.Player.Minimize(); p.InfoPopUp_MouseUp(p, At(MouseButtons.Middle)); });
 		Assert.False(fx.Ui(() => fx.Player.Minimized || fx.Player.WindowState == FormWindowState.Minimized));
 
-		fx.OnModal<ContextCommandPicker>(() => { page.MiddleButtonCombo.SelectedIndex = 7; PlayerFixture.Raise(page.MiddleButtonCombo, "OnSelectionChangeCommitted"); },
+		fx.OnModal<ContextCommandPicker>(() => PlayerFixture.Choose(page.MiddleButtonCombo, 7),
 			picker => { picker.CommandList.SelectedItem = "Properties"; picker.OKButton.PerformClick(); });
 		string printed = fx.Output(() => p.InfoPopUp_MouseUp(p, At(MouseButtons.Middle)));
 		Assert.Contains("context command: Properties", printed);

@@ -39,10 +39,8 @@ public class PreferencesAndMenuTests
 		fx.Ui(() =>
 		{
 			page.FadeInAdjust.Value = 7;
-			page.FadeStayAdjust.Value = 12;
-			PlayerFixture.Raise(page.FadeStayAdjust, "OnScroll");
-			page.FadeOutAdjust.Value = 3;
-			PlayerFixture.Raise(page.FadeOutAdjust, "OnScroll");
+			PlayerFixture.Slide(page.FadeStayAdjust, 12);
+			PlayerFixture.Slide(page.FadeOutAdjust, 3);
 			page.NoFadeCheck.Checked = true;
 			Assert.Equal("700", page.FadeInDisplay.Text);
 			Assert.Equal("1200", page.FadeStayDisplay.Text);
@@ -64,10 +62,8 @@ public class PreferencesAndMenuTests
 		InfoPopUp p = fx.Popup;
 		fx.Ui(() =>
 		{
-			page.RightButtonCombo.SelectedIndex = 1;
-			PlayerFixture.Raise(page.RightButtonCombo, "OnSelectionChangeCommitted");
-			page.LeftButtonCombo.SelectedIndex = 0;
-			PlayerFixture.Raise(page.LeftButtonCombo, "OnSelectionChangeCommitted");
+			PlayerFixture.Choose(page.RightButtonCombo, 1);
+			PlayerFixture.Choose(page.LeftButtonCombo, 0);
 			p.InfoPopUp_MouseDown(p, At(MouseButtons.Left));
 			Assert.False(p.Down);
 			p.InfoPopUp_MouseDown(p, At(MouseButtons.Right));
