@@ -103,7 +103,6 @@ internal partial class Module1
 		Font[] fonts = { LineFont(CFGLine1Font, CFGLine1Size, CFGLine1Bold, CFGLine1Italic), LineFont(CFGLine2Font, CFGLine2Size, CFGLine2Bold, CFGLine2Italic),
 			LineFont(CFGLine3Font, CFGLine3Size, CFGLine3Bold, CFGLine3Italic), LineFont(CFGLine4Font, CFGLine4Size, CFGLine4Bold, CFGLine4Italic) };
 		popup.Text = format->format(track, LTB->Value);
-		popup.FormBorderStyle = NoTB->Value != 0 ? FormBorderStyle.None : FormBorderStyle.FixedToolWindow;
 		popup.BackColor = IsCustomBG->Value != 0 ? ColorTranslator.FromWin32(CustomBG->Value) : SystemColors.Control;
 
 		int textWidth = 0, textHeight = 4;
@@ -134,6 +133,7 @@ internal partial class Module1
 		popup.TheArtImage = art ? LoadArt(track) : null;
 		popup.AlbumPic.Invalidate();
 
+		popup.FormBorderStyle = NoTB->Value != 0 ? FormBorderStyle.None : FormBorderStyle.FixedToolWindow;
 		popup.ClientSize = new Size(4 + popup.AlbumPic.Width + popup.MiddleSeparator.Width + textWidth + 4, height);
 		popup.Width = Math.Max(CfgMin->Value, Math.Min(CfgWidth->Value, popup.Width));
 		popup.Location = new Point(AnchorX->Value - popup.Width * AnchorXType->Value / 2, AnchorY->Value - popup.Height * AnchorYType->Value / 2);

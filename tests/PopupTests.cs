@@ -51,6 +51,7 @@ public class PopupTests
 		PrettyPopConfig page = fx.OpenPage();
 		InfoPopUp p = Play(0);
 		int withArt = fx.Ui(() => p.ClientSize.Width);
+		fx.Ui(() => fx.Player.Stop(0));
 		fx.Ui(() => { page.MinWidthNum.Value = 25; page.ArtEnableCheck.Checked = false; page.HideTBCheck.Checked = true; });
 		Play(0);
 		fx.Ui(() =>
