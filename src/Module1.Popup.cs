@@ -85,7 +85,7 @@ internal partial class Module1
 		if (GetItClass.ThisIsIt != null && track != null && GetItClass.ThisIsIt.Visible) FillPopUp(GetItClass.ThisIsIt, track);
 	}
 
-	unsafe static Font LineFont(cfg_string* name, aj* size, ai* bold, ai* italic)
+	internal unsafe static Font LineFont(cfg_string* name, aj* size, ai* bold, ai* italic)
 	{
 		return new Font(name->Value, size->Value, (bold->Value != 0 ? FontStyle.Bold : 0) | (italic->Value != 0 ? FontStyle.Italic : 0));
 	}

@@ -156,8 +156,7 @@ namespace foo_ui_please
 			for (int i = 0; i < 4; i++)
 			{
 				Dialog.LineTexts[i].Text = Lines[i]->Value;
-				FontStyle Style = (GetCfgValue(Bolds[i]) != 0 ? FontStyle.Bold : 0) | (GetCfgValue(Italics[i]) != 0 ? FontStyle.Italic : 0);
-				Dialog.SetLine(i, new Font(FontNames[i]->Value, Sizes[i]->Value, Style), ColorTranslator.FromWin32(GetCfgValue(Colors[i])));
+				Dialog.SetLine(i, Module1.LineFont(FontNames[i], Sizes[i], Bolds[i], Italics[i]), ColorTranslator.FromWin32(GetCfgValue(Colors[i])));
 			}
 			Dialog.TitleBarText.Text = LTB->Value;
 			Dialog.CustomBGCheck.Checked = GetCfgValue(IsCustomBG) != 0;
