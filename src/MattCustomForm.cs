@@ -27,4 +27,10 @@ public class MattCustomForm : Form
 	public MattCustomForm()
 	{
 	}
+	// A re-made window gets the base opacity back, so full alpha is set on it again.
+	protected override void OnHandleCreated(EventArgs e)
+	{
+		base.OnHandleCreated(e);
+		if (MyOpac >= 0.99) Opacity = MyOpac;
+	}
 }

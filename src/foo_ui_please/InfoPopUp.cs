@@ -454,22 +454,23 @@ public partial class InfoPopUp : MattCustomForm
 		// right or bottom.
 		if( Down==true)
 		{
+			Pen Guide = new Pen(Color.FromArgb(128,Color.Red),4);
 			switch (AnchorXType->Value)
 			{
 				case 0:
 				default:
 				{
-					e.Graphics.DrawLine( new Pen(Color.FromArgb(128,Color.Red),4),2,ClientRectangle.Top,2,ClientRectangle.Bottom);
+					e.Graphics.DrawLine( Guide,2,ClientRectangle.Top,2,ClientRectangle.Bottom);
 					break;
 				}
 				case 1:
 				{
-					e.Graphics.DrawLine( new Pen(Color.FromArgb(128,Color.Red),4),ClientSize.Width/2,ClientRectangle.Top,ClientSize.Width/2,ClientRectangle.Bottom);
+					e.Graphics.DrawLine( Guide,ClientSize.Width/2,ClientRectangle.Top,ClientSize.Width/2,ClientRectangle.Bottom);
 					break;
 				}
 				case 2:
 				{
-					e.Graphics.DrawLine( new Pen(Color.FromArgb(128,Color.Red),4),ClientRectangle.Right-2, ClientRectangle.Top,ClientRectangle.Right-2,ClientRectangle.Bottom);
+					e.Graphics.DrawLine( Guide,ClientRectangle.Right-2, ClientRectangle.Top,ClientRectangle.Right-2,ClientRectangle.Bottom);
 					break;
 				}
 			}
@@ -478,20 +479,21 @@ public partial class InfoPopUp : MattCustomForm
 				case 0:
 				default:
 				{
-					e.Graphics.DrawLine( new Pen(Color.FromArgb(128,Color.Red),4),0,2,ClientRectangle.Right,2);
+					e.Graphics.DrawLine( Guide,0,2,ClientRectangle.Right,2);
 					break;
 				}
 				case 1:
 				{
-					e.Graphics.DrawLine( new Pen(Color.FromArgb(128,Color.Red),4),0,ClientSize.Height/2,ClientRectangle.Right,ClientSize.Height/2);
+					e.Graphics.DrawLine( Guide,0,ClientSize.Height/2,ClientRectangle.Right,ClientSize.Height/2);
 					break;
 				}
 				case 2:
 				{
-					e.Graphics.DrawLine( new Pen(Color.FromArgb(128,Color.Red),4),0,ClientRectangle.Bottom-2, ClientRectangle.Right,ClientRectangle.Bottom-2);
+					e.Graphics.DrawLine( Guide,0,ClientRectangle.Bottom-2, ClientRectangle.Right,ClientRectangle.Bottom-2);
 					break;
 				}
 			}
+			Guide.Dispose();
 		}
 
 		// Unknown values fall back to the system default text rendering.
@@ -549,6 +551,7 @@ public partial class InfoPopUp : MattCustomForm
                     SectionSize.Width, SectionSize.Height);
 				MyBrush = new SolidBrush(Lab.ForeColor);
 				e.Graphics.DrawString(Texts[0], Lab.Font, MyBrush, DestRect, MBrivaLio);
+				MyBrush.Dispose();
 				if (SectionSize.Height>0) 
 				{
 					MaxHeight = SectionSize.Height;
@@ -565,6 +568,7 @@ public partial class InfoPopUp : MattCustomForm
 					SectionSize.Width, SectionSize.Height);
 				MyBrush = new SolidBrush(Lab.ForeColor);
 				e.Graphics.DrawString(Texts[1], Lab.Font, MyBrush, DestRect, MBrivaLio);
+				MyBrush.Dispose();
 				if (SectionSize.Height > MaxHeight) 
 				{
 					MaxHeight = SectionSize.Height;
@@ -582,6 +586,7 @@ public partial class InfoPopUp : MattCustomForm
 					SizeLeft, SectionSize.Height);
 				MyBrush = new SolidBrush(Lab.ForeColor);
 				e.Graphics.DrawString(Texts[2], Lab.Font, MyBrush, DestRect, MBrivaLio);
+				MyBrush.Dispose();
 				if (SectionSize.Height > MaxHeight) 
 				{
 					MaxHeight = SectionSize.Height;
@@ -592,6 +597,8 @@ public partial class InfoPopUp : MattCustomForm
 			Ypos = MaxHeight + Ypos+2;
 
 		}
+		SF.Dispose();
+		MBrivaLio.Dispose();
 	}
 }//End InfoPopUp
 }//End Namespace
