@@ -20,11 +20,11 @@ internal partial class Module1
 	internal unsafe static service_factory_base* age;
 	internal unsafe static foobar2000_api* PlayerApi;
 
-	internal unsafe static ai* AtAll, EvenMin, CfgWidth, CfgMin, ArC, TiC, AlC, SpC, FadeIn, FadeStay, FadeOut, FindAnyArt,
+	internal unsafe static cfg_int* AtAll, EvenMin, CfgWidth, CfgMin, ArC, TiC, AlC, SpC, FadeIn, FadeStay, FadeOut, FindAnyArt,
 		TargetOpac, HoverOn, NoFadeOut, WhenClicked, AlbumAtAll, ArtOnRight, IsCustomBG, CustomBG, NoTB, OnUnPause, OnDynamic,
 		CFGLine1Bold, CFGLine1Italic, CFGLine2Bold, CFGLine2Italic, CFGLine3Bold, CFGLine3Italic, CFGLine4Bold, CFGLine4Italic,
 		AAMethod, MoveMap, ShowAtEnd, DebugArt, FullDyn, ArtBorder, AnchorXType, AnchorYType, AnchorX, AnchorY;
-	internal unsafe static aj* CFGLine1Size, CFGLine2Size, CFGLine3Size, CFGLine4Size;
+	internal unsafe static cfg_float* CFGLine1Size, CFGLine2Size, CFGLine3Size, CFGLine4Size;
 	internal unsafe static cfg_string* FileNames, CFGLine1Font, CFGLine2Font, CFGLine3Font, CFGLine4Font, L1, L2, L3, L4, LTB,
 		Left, Middle, Right, Back, Forward;
 
@@ -36,24 +36,24 @@ internal partial class Module1
 	{
 		uint id = 1;
 		var area = Screen.PrimaryScreen.WorkingArea;
-		AtAll = ai.create(id++, 1); EvenMin = ai.create(id++, 1); CfgWidth = ai.create(id++, 450); CfgMin = ai.create(id++, 200);
-		ArC = ai.create(id++, 0); TiC = ai.create(id++, 0); AlC = ai.create(id++, 0); SpC = ai.create(id++, 0x606060);
-		FadeIn = ai.create(id++, 400); FadeStay = ai.create(id++, 3000); FadeOut = ai.create(id++, 800); FindAnyArt = ai.create(id++, 1);
-		TargetOpac = ai.create(id++, 80); HoverOn = ai.create(id++, 1); NoFadeOut = ai.create(id++, 0); WhenClicked = ai.create(id++, 0);
-		AlbumAtAll = ai.create(id++, 1); ArtOnRight = ai.create(id++, 0); IsCustomBG = ai.create(id++, 0); CustomBG = ai.create(id++, 0xFFFFFF);
-		NoTB = ai.create(id++, 0); OnUnPause = ai.create(id++, 1); OnDynamic = ai.create(id++, 1);
-		CFGLine1Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine1Size = aj.create(id++, 8.25f); CFGLine1Bold = ai.create(id++, 0); CFGLine1Italic = ai.create(id++, 0);
-		CFGLine2Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine2Size = aj.create(id++, 10f); CFGLine2Bold = ai.create(id++, 1); CFGLine2Italic = ai.create(id++, 0);
-		CFGLine3Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine3Size = aj.create(id++, 8.25f); CFGLine3Bold = ai.create(id++, 0); CFGLine3Italic = ai.create(id++, 1);
-		CFGLine4Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine4Size = aj.create(id++, 8.25f); CFGLine4Bold = ai.create(id++, 0); CFGLine4Italic = ai.create(id++, 0);
+		AtAll = cfg_int.create(id++, 1); EvenMin = cfg_int.create(id++, 1); CfgWidth = cfg_int.create(id++, 450); CfgMin = cfg_int.create(id++, 200);
+		ArC = cfg_int.create(id++, 0); TiC = cfg_int.create(id++, 0); AlC = cfg_int.create(id++, 0); SpC = cfg_int.create(id++, 0x606060);
+		FadeIn = cfg_int.create(id++, 400); FadeStay = cfg_int.create(id++, 3000); FadeOut = cfg_int.create(id++, 800); FindAnyArt = cfg_int.create(id++, 1);
+		TargetOpac = cfg_int.create(id++, 80); HoverOn = cfg_int.create(id++, 1); NoFadeOut = cfg_int.create(id++, 0); WhenClicked = cfg_int.create(id++, 0);
+		AlbumAtAll = cfg_int.create(id++, 1); ArtOnRight = cfg_int.create(id++, 0); IsCustomBG = cfg_int.create(id++, 0); CustomBG = cfg_int.create(id++, 0xFFFFFF);
+		NoTB = cfg_int.create(id++, 0); OnUnPause = cfg_int.create(id++, 1); OnDynamic = cfg_int.create(id++, 1);
+		CFGLine1Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine1Size = cfg_float.create(id++, 8.25f); CFGLine1Bold = cfg_int.create(id++, 0); CFGLine1Italic = cfg_int.create(id++, 0);
+		CFGLine2Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine2Size = cfg_float.create(id++, 10f); CFGLine2Bold = cfg_int.create(id++, 1); CFGLine2Italic = cfg_int.create(id++, 0);
+		CFGLine3Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine3Size = cfg_float.create(id++, 8.25f); CFGLine3Bold = cfg_int.create(id++, 0); CFGLine3Italic = cfg_int.create(id++, 1);
+		CFGLine4Font = cfg_string.create(id++, "Microsoft Sans Serif"); CFGLine4Size = cfg_float.create(id++, 8.25f); CFGLine4Bold = cfg_int.create(id++, 0); CFGLine4Italic = cfg_int.create(id++, 0);
 		L1 = cfg_string.create(id++, "%artist%"); L2 = cfg_string.create(id++, "%title%"); L3 = cfg_string.create(id++, "%album%");
 		L4 = cfg_string.create(id++, "%codec%$tab()[%bitrate% kbps]"); LTB = cfg_string.create(id++, "Now Playing");
-		AAMethod = ai.create(id++, 1); MoveMap = ai.create(id++, (int)MouseButtons.Left);
+		AAMethod = cfg_int.create(id++, 1); MoveMap = cfg_int.create(id++, (int)MouseButtons.Left);
 		Left = cfg_string.create(id++, "Move popup"); Middle = cfg_string.create(id++, "Hide PrettyPopup"); Right = cfg_string.create(id++, "Context menu");
 		Back = cfg_string.create(id++, "Previous"); Forward = cfg_string.create(id++, "Next");
-		ShowAtEnd = ai.create(id++, 0); FileNames = cfg_string.create(id++, ""); DebugArt = ai.create(id++, 0); FullDyn = ai.create(id++, 0);
-		ArtBorder = ai.create(id++, 1); AnchorXType = ai.create(id++, 2); AnchorYType = ai.create(id++, 2);
-		AnchorX = ai.create(id++, area.Right - 16); AnchorY = ai.create(id++, area.Bottom - 16);
+		ShowAtEnd = cfg_int.create(id++, 0); FileNames = cfg_string.create(id++, ""); DebugArt = cfg_int.create(id++, 0); FullDyn = cfg_int.create(id++, 0);
+		ArtBorder = cfg_int.create(id++, 1); AnchorXType = cfg_int.create(id++, 2); AnchorYType = cfg_int.create(id++, 2);
+		AnchorX = cfg_int.create(id++, area.Right - 16); AnchorY = cfg_int.create(id++, area.Bottom - 16);
 	}
 
 	unsafe static T* New<T>() where T : unmanaged

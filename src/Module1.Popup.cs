@@ -85,7 +85,7 @@ internal partial class Module1
 		if (GetItClass.ThisIsIt != null && track != null && GetItClass.ThisIsIt.Visible) FillPopUp(GetItClass.ThisIsIt, track);
 	}
 
-	internal unsafe static Font LineFont(cfg_string* name, aj* size, ai* bold, ai* italic)
+	internal unsafe static Font LineFont(cfg_string* name, cfg_float* size, cfg_int* bold, cfg_int* italic)
 	{
 		return new Font(name->Value, size->Value, (bold->Value != 0 ? FontStyle.Bold : 0) | (italic->Value != 0 ? FontStyle.Italic : 0));
 	}
@@ -99,7 +99,7 @@ internal partial class Module1
 		titleformat_compiler* format = PlayerApi->titleformat;
 		Label[] labels = { popup.ArtistLabel, popup.TitleLabel, popup.AlbumLabel, popup.FormatLabel };
 		cfg_string*[] lines = { L1, L2, L3, L4 };
-		ai*[] colors = { ArC, TiC, AlC, SpC };
+		cfg_int*[] colors = { ArC, TiC, AlC, SpC };
 		Font[] fonts = { LineFont(CFGLine1Font, CFGLine1Size, CFGLine1Bold, CFGLine1Italic), LineFont(CFGLine2Font, CFGLine2Size, CFGLine2Bold, CFGLine2Italic),
 			LineFont(CFGLine3Font, CFGLine3Size, CFGLine3Bold, CFGLine3Italic), LineFont(CFGLine4Font, CFGLine4Size, CFGLine4Bold, CFGLine4Italic) };
 		popup.Text = format->format(track, LTB->Value);

@@ -1230,18 +1230,18 @@ internal partial class Module1
 	/// <summary>
 	/// The written value is returned, so a caller can use the assignment as an expression.
 	/// </summary>
-	internal unsafe static int SetIntValue(ai* e, int p_val)
+	internal unsafe static int SetIntValue(cfg_int* e, int p_val)
 	{
 		*(int*)((byte*)e + 24) = p_val;
 		return p_val;
 	}
 
-	internal unsafe static int GetIntValue(ai* e)
+	internal unsafe static int GetIntValue(cfg_int* e)
 	{
 		return *(int*)((byte*)e + 24);
 	}
 
-	internal unsafe static float GetFloatValue(aj* e)
+	internal unsafe static float GetFloatValue(cfg_float* e)
 	{
 		return *(float*)((byte*)e + 24);
 	}

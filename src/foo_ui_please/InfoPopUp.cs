@@ -1,6 +1,6 @@
 namespace foo_ui_please {
 using System;
-using ConfigInt = global::ai;
+using ConfigInt = global::cfg_int;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;

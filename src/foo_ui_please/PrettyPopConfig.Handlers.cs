@@ -8,7 +8,7 @@ namespace foo_ui_please
 {
 	public partial class PrettyPopConfig
 	{
-		private static unsafe int GetCfgValue(ai *cfg)
+		private static unsafe int GetCfgValue(cfg_int *cfg)
 		{
 			return *(int*)((byte*)cfg + CfgValueOffset);
 		}
@@ -148,10 +148,10 @@ namespace foo_ui_please
 		{
 			cfg_string*[] Lines = { L1, L2, L3, L4 };
 			cfg_string*[] FontNames = { CFGLine1Font, CFGLine2Font, CFGLine3Font, CFGLine4Font };
-			aj*[] Sizes = { CFGLine1Size, CFGLine2Size, CFGLine3Size, CFGLine4Size };
-			ai*[] Bolds = { CFGLine1Bold, CFGLine2Bold, CFGLine3Bold, CFGLine4Bold };
-			ai*[] Italics = { CFGLine1Italic, CFGLine2Italic, CFGLine3Italic, CFGLine4Italic };
-			ai*[] Colors = { ArC, TiC, AlC, SpC };
+			cfg_float*[] Sizes = { CFGLine1Size, CFGLine2Size, CFGLine3Size, CFGLine4Size };
+			cfg_int*[] Bolds = { CFGLine1Bold, CFGLine2Bold, CFGLine3Bold, CFGLine4Bold };
+			cfg_int*[] Italics = { CFGLine1Italic, CFGLine2Italic, CFGLine3Italic, CFGLine4Italic };
+			cfg_int*[] Colors = { ArC, TiC, AlC, SpC };
 			PrettyPopLines Dialog = new PrettyPopLines();
 			for (int i = 0; i < 4; i++)
 			{

@@ -204,20 +204,20 @@ public unsafe struct cfg_var
 	}
 }
 
-/// <summary>cfg_int: an integer config variable.</summary>
+/// <summary>An integer config variable.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 40)]
-public unsafe struct ai
+public unsafe struct cfg_int
 {
 	[FieldOffset(24)] public int Value;
-	public static ai* create(uint id, int value) { var v = (ai*)cfg_var.create(id, 0); v->Value = value; return v; }
+	public static cfg_int* create(uint id, int value) { var v = (cfg_int*)cfg_var.create(id, 0); v->Value = value; return v; }
 }
 
-/// <summary>cfg_float: a float config variable.</summary>
+/// <summary>A float config variable.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 40)]
-public unsafe struct aj
+public unsafe struct cfg_float
 {
 	[FieldOffset(24)] public float Value;
-	public static aj* create(uint id, float value) { var v = (aj*)cfg_var.create(id, 1); v->Value = value; return v; }
+	public static cfg_float* create(uint id, float value) { var v = (cfg_float*)cfg_var.create(id, 1); v->Value = value; return v; }
 }
 
 /// <summary>A text config variable; the text is held through a GCHandle at byte 24.</summary>
