@@ -75,17 +75,13 @@ public partial class InfoPopUp : MattCustomForm
 		SetStyle(ControlStyles.AllPaintingInWmPaint|ControlStyles.OptimizedDoubleBuffer,true);
 	}
 
-	protected override void Dispose(
-			[System.Runtime.InteropServices.MarshalAs(
-				System.Runtime.InteropServices.UnmanagedType.U1)]
-			bool disposing )
+	protected override void Dispose( bool disposing )
 	{
 		if( disposing )
 		{
-			IContainer tmpComponents=components;
-			if (tmpComponents != null)
+			if (components != null)
 			{
-				tmpComponents.Dispose();
+				components.Dispose();
 			}
 		}
 		base.Dispose( disposing );
@@ -390,7 +386,6 @@ public partial class InfoPopUp : MattCustomForm
 	/// </summary>
 	public unsafe void LeftIt()
 	{
-		int MyTargetOpac=TargetOpac->Value;
 		if (OldState==0)
 		{
 			StateOfFade=0;
@@ -398,7 +393,7 @@ public partial class InfoPopUp : MattCustomForm
 		}
 		else
 		{
-			Opacity=(double)MyTargetOpac/100;
+			Opacity=(double)TargetOpac->Value/100;
 			StateOfFade=1;
 		}
 		
@@ -444,15 +439,14 @@ public partial class InfoPopUp : MattCustomForm
 	/// </summary>
 	private unsafe void Main_OnPaint(Object Sender, PaintEventArgs e)
 	{
-		StringFormat SF = new StringFormat();
-		StringFormat MBrivaLio = new StringFormat(StringFormat.GenericTypographic);
-		MBrivaLio.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.NoClip;
+		StringFormat TextFormat = new StringFormat(StringFormat.GenericTypographic);
+		TextFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.NoClip;
 		Label[] Labels = {ArtistLabel, TitleLabel, AlbumLabel, FormatLabel};
 		
         SolidBrush MyBrush;
 		// While dragging, red guides mark the anchor: type 0 is left or top, 1 is centre, 2 is
 		// right or bottom.
-		if( Down==true)
+		if (Down)
 		{
 			Pen Guide = new Pen(Color.FromArgb(128,Color.Red),4);
 			switch (AnchorXType->Value)
@@ -544,13 +538,13 @@ public partial class InfoPopUp : MattCustomForm
 			string[] Texts = (Lab.Text).Split(Seps);
 			if (Texts.Length > 0)
 			{
-				StringAlignment Left = MBrivaLio.Alignment = StringAlignment.Near;
-				SizeF SectionSize = e.Graphics.MeasureString(Texts[0], Lab.Font, SizeLeft, MBrivaLio);
+				TextFormat.Alignment = StringAlignment.Near;
+				SizeF SectionSize = e.Graphics.MeasureString(Texts[0], Lab.Font, SizeLeft, TextFormat);
 				RectangleF DestRect = new RectangleF(
                     AlbumPic.Width+MiddleSeparator.Width+4, Ypos, 
                     SectionSize.Width, SectionSize.Height);
 				MyBrush = new SolidBrush(Lab.ForeColor);
-				e.Graphics.DrawString(Texts[0], Lab.Font, MyBrush, DestRect, MBrivaLio);
+				e.Graphics.DrawString(Texts[0], Lab.Font, MyBrush, DestRect, TextFormat);
 				MyBrush.Dispose();
 				if (SectionSize.Height>0) 
 				{
@@ -561,13 +555,13 @@ public partial class InfoPopUp : MattCustomForm
 			}
 			if (Texts.Length > 1)
 			{
-				StringAlignment Right = MBrivaLio.Alignment = StringAlignment.Far;
-				SizeF SectionSize = e.Graphics.MeasureString(Texts[1], Lab.Font, MySizeLeft+1, MBrivaLio);
+				TextFormat.Alignment = StringAlignment.Far;
+				SizeF SectionSize = e.Graphics.MeasureString(Texts[1], Lab.Font, MySizeLeft+1, TextFormat);
 				RectangleF DestRect = new RectangleF(
 					ClientSize.Width-SectionSize.Width-4, Ypos, 
 					SectionSize.Width, SectionSize.Height);
 				MyBrush = new SolidBrush(Lab.ForeColor);
-				e.Graphics.DrawString(Texts[1], Lab.Font, MyBrush, DestRect, MBrivaLio);
+				e.Graphics.DrawString(Texts[1], Lab.Font, MyBrush, DestRect, TextFormat);
 				MyBrush.Dispose();
 				if (SectionSize.Height > MaxHeight) 
 				{
@@ -577,15 +571,15 @@ public partial class InfoPopUp : MattCustomForm
 			}
 			if (Texts.Length > 2)
 			{
-				StringAlignment Centre = MBrivaLio.Alignment = StringAlignment.Center;
+				TextFormat.Alignment = StringAlignment.Center;
 				// The centre part is measured in the space left after both sides but drawn centred
 				// across the full text width.
-				SizeF SectionSize = e.Graphics.MeasureString(Texts[2], Lab.Font, MySizeLeft ,MBrivaLio);
+				SizeF SectionSize = e.Graphics.MeasureString(Texts[2], Lab.Font, MySizeLeft ,TextFormat);
 				RectangleF DestRect = new RectangleF(
 					AlbumPic.Width+MiddleSeparator.Width+4, Ypos, 
 					SizeLeft, SectionSize.Height);
 				MyBrush = new SolidBrush(Lab.ForeColor);
-				e.Graphics.DrawString(Texts[2], Lab.Font, MyBrush, DestRect, MBrivaLio);
+				e.Graphics.DrawString(Texts[2], Lab.Font, MyBrush, DestRect, TextFormat);
 				MyBrush.Dispose();
 				if (SectionSize.Height > MaxHeight) 
 				{
@@ -597,8 +591,7 @@ public partial class InfoPopUp : MattCustomForm
 			Ypos = MaxHeight + Ypos+2;
 
 		}
-		SF.Dispose();
-		MBrivaLio.Dispose();
+		TextFormat.Dispose();
 	}
 }//End InfoPopUp
 }//End Namespace
