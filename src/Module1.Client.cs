@@ -130,7 +130,7 @@ internal partial class Module1
 		page.TakeSetTwo(AlbumAtAll, ArtOnRight, IsCustomBG, CustomBG, NoTB, OnUnPause, OnDynamic, (bool*)&DebugArt->Value);
 		page.TakeFonts(CFGLine1Font, CFGLine1Size, CFGLine1Bold, CFGLine1Italic, CFGLine2Font, CFGLine2Size, CFGLine2Bold, CFGLine2Italic,
 			CFGLine3Font, CFGLine3Size, CFGLine3Bold, CFGLine3Italic, CFGLine4Font, CFGLine4Size, CFGLine4Bold, CFGLine4Italic);
-		page.AllYourBaseAreBelongToUs(L1, L2, L3, L4, LTB, AAMethod);
+		page.TakeLines(L1, L2, L3, L4, LTB, AAMethod);
 		page.TakeButtons(MoveMap, Left, Middle, Right, Back, Forward);
 		page.LoadControls();
 		page.TopLevel = false;
