@@ -12,12 +12,12 @@ internal struct menu_item_pp { public mainmenu_commands @base; }
 
 /// <summary>
 /// The component's start: its settings as cfg vars, the client the export returns, and the
-/// services it registers in age (play callback, preferences page, main menu commands).
+/// services it registers in serviceFactories (play callback, preferences page, main menu commands).
 /// </summary>
 internal partial class Module1
 {
-	internal static bool afw, afj;
-	internal unsafe static service_factory_base* age;
+	internal static bool servicesEnabled, everEnabled;
+	internal unsafe static service_factory_base* serviceFactories;
 	internal unsafe static foobar2000_api* PlayerApi;
 
 	internal unsafe static cfg_int* AtAll, EvenMin, CfgWidth, CfgMin, ArC, TiC, AlC, SpC, FadeIn, FadeStay, FadeOut, FindAnyArt,
@@ -68,8 +68,8 @@ internal partial class Module1
 		var factory = New<service_factory_base>();
 		factory->service_class = service_class;
 		factory->instance = instance;
-		factory->next = age;
-		age = factory;
+		factory->next = serviceFactories;
+		serviceFactories = factory;
 	}
 
 	/// <summary>Called once by the export: keeps the player's api and returns the client.</summary>

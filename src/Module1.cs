@@ -422,15 +422,16 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// This returns true when ags() holds and fy is still false, or when agt() holds, ga is false
-	/// and the startup state is 0. OnDefaultDomainExit clears fy and ga and resets the state, which
-	/// lets this answer true again later.
+	/// This returns true when HasPerProcess() holds and initializedPerProcess is still false, or
+	/// when HasNative() holds, initializedNative is false and the startup state is 0.
+	/// OnDefaultDomainExit clears initializedPerProcess and initializedNative and resets the state,
+	/// which lets this answer true again later.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
 		int num;
-		if ((ags() && !fy) || (agt() && !ga && (int)__native_startup_state == 0))
+		if ((HasPerProcess() && !initializedPerProcess) || (HasNative() && !initializedNative && (int)__native_startup_state == 0))
 		{
 			num = 1;
 		}
@@ -477,13 +478,13 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The message is set before agv runs, so if agv throws, GetFailureMessage on this e names this
-	/// phase.
+	/// The message is set before StartDefaultDomain runs, so if StartDefaultDomain throws,
+	/// GetFailureMessage on this e names this phase.
 	/// </summary>
 	internal unsafe static void InitializeDefaultDomain(LanguageSupport* e)
 	{
 		SetFailureMessage((f*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		agv();
+		StartDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
@@ -499,27 +500,27 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// _cexit runs only when ge is set, and it is followed by a reset of the startup state to 0 and
-	/// ge to false, so a later load goes through native startup again. fy and ga are cleared
-	/// whether or not _cexit ran.
+	/// _cexit runs only when nativeStarted is set, and it is followed by a reset of the startup
+	/// state to 0 and nativeStarted to false, so a later load goes through native startup again.
+	/// initializedPerProcess and initializedNative are cleared whether or not _cexit ran.
 	/// </summary>
 	internal unsafe static int OnDefaultDomainExit(void* cookie)
 	{
 		_exit_callback();
-		fy = false;
-		if (ge)
+		initializedPerProcess = false;
+		if (nativeStarted)
 		{
 			_cexit();
 			__native_startup_state = (__enative_startup_state)0;
-			ge = false;
+			nativeStarted = false;
 		}
-		ga = false;
+		initializedNative = false;
 		return 0;
 	}
 
 	/// <summary>
 	/// This runs only after domainReady is set. Interlocked.Exchange lets just the first caller
-	/// through, so a repeated unload event cannot decrement gb twice.
+	/// through, so a repeated unload event cannot decrement domainCount twice.
 	/// </summary>
 	[PrePrepareMethod]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -529,23 +530,24 @@ internal partial class Module1
 		{
 			if (Interlocked.Exchange(ref unloadHandled, 1) == 0)
 			{
-				// The decrement is taken before _app_exit_callback runs. ahm runs only in the call
-				// that brought gb to zero, so when several holders exist, only the last one to
-				// leave reaches it.
-				bool zeroCount = Interlocked.Decrement(ref gb) == 0;
+				// The decrement is taken before _app_exit_callback runs. UninitializeDefaultDomain
+				// runs only in the call that brought domainCount to zero, so when several holders
+				// exist, only the last one to leave reaches it.
+				bool zeroCount = Interlocked.Decrement(ref domainCount) == 0;
 				_app_exit_callback();
 				if ((byte)((!zeroCount) ? 0 : 1) != 0)
 				{
-					ahm();
+					UninitializeDefaultDomain();
 				}
 			}
 		}
 	}
 
 	/// <summary>
-	/// This undoes one increment of gb made by InitializeLanguageSupport and runs the app exit
-	/// callback. ahm runs only when the count drops to zero. Any exception raised here is reported
-	/// together with the load failure that caused the cleanup, rather than replacing it.
+	/// This undoes one increment of domainCount made by InitializeLanguageSupport and runs the app
+	/// exit callback. UninitializeDefaultDomain runs only when the count drops to zero. Any
+	/// exception raised here is reported together with the load failure that caused the cleanup,
+	/// rather than replacing it.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
@@ -553,11 +555,11 @@ internal partial class Module1
 	{
 		try
 		{
-			bool zeroCount = Interlocked.Decrement(ref gb) == 0;
+			bool zeroCount = Interlocked.Decrement(ref domainCount) == 0;
 			InvokeAppExitCallback();
 			if (zeroCount)
 			{
-				ahm();
+				UninitializeDefaultDomain();
 			}
 		}
 		catch (Exception ex)
@@ -571,8 +573,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The failure text is set before any work, so a throw anywhere in ahj is reported with a
-	/// message read back from e.
+	/// The failure text is set before any work, so a throw anywhere in InitializeDomain is reported
+	/// with a message read back from e.
 	/// </summary>
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -584,18 +586,19 @@ internal partial class Module1
 		{
 			SetFailureMessage((f*)e, "The C++ module failed to load.\n");
 			// The increment sits in the finally of an empty try inside a constrained region, so it
-			// cannot be split from setting flag by a thread abort. flag is true only when gb was
-			// really raised, and only then does the catch undo it through CleanupAfterFailure.
+			// cannot be split from setting flag by a thread abort. flag is true only when
+			// domainCount was really raised, and only then does the catch undo it through
+			// CleanupAfterFailure.
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
 			}
 			finally
 			{
-				Interlocked.Increment(ref gb);
+				Interlocked.Increment(ref domainCount);
 				flag = true;
 			}
-			ahj(e);
+			InitializeDomain(e);
 		}
 		catch (Exception ex)
 		{
@@ -674,22 +677,22 @@ internal partial class Module1
 
 	internal unsafe static void RegisterAppDomainExit()
 	{
-		_atexit_m_appdomain(&aia);
+		_atexit_m_appdomain(&OnAppDomainExit);
 	}
 
 	/// <summary>
-	/// ahx runs only when ahy() reports false. The return is a second ahy() call, so an ahx that
-	/// does not take effect shows up as false.
+	/// MarkInitialized runs only when IsInitialized() reports false. The return is a second
+	/// IsInitialized() call, so a MarkInitialized that does not take effect shows up as false.
 	/// </summary>
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool EnsureInitialized()
 	{
-		if (!ahy())
+		if (!IsInitialized())
 		{
-			ahx();
+			MarkInitialized();
 		}
-		return ahy();
+		return IsInitialized();
 	}
 
 	/// <summary>
@@ -705,9 +708,9 @@ internal partial class Module1
 		if (EnsureInitialized() == flag)
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			gm = (delegate*<void>*)(void*)intPtr;
-			gl = gm;
-			gk = 32u;
+			__onexitbegin_m = (delegate*<void>*)(void*)intPtr;
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32u;
 			result = 1;
 		}
 		return result;
@@ -814,33 +817,33 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The size at offset 4 of the inner buffer is zeroed before atj is asked for 0, matching the
-	/// shrink order in ResizeStringBuffer.
+	/// The size at offset 4 of the inner buffer is zeroed before SetBufferSize is asked for 0,
+	/// matching the shrink order in ResizeStringBuffer.
 	/// </summary>
 	internal unsafe static void DestroyStringBuffer(pfc.at* e)
 	{
 		pfc.au* ptr = (pfc.au*)((byte*)e + 4);
 		*(int*)((byte*)ptr + 4) = 0;
-		atj((pfc.ca*)ptr, 0u);
+		SetBufferSize((pfc.ca*)ptr, 0u);
 	}
 
 	internal unsafe static void DestroyCharBuffer(pfc.au* e)
 	{
 		*(int*)((byte*)e + 4) = 0;
-		atj((pfc.ca*)e, 0u);
+		SetBufferSize((pfc.ca*)e, 0u);
 	}
 
 	internal unsafe static void DestroyConvertBuffer(pfc.stringcvt.av* e)
 	{
 		*(int*)((byte*)e + 4) = 0;
-		atj((pfc.ca*)e, 0u);
+		SetBufferSize((pfc.ca*)e, 0u);
 	}
 
 	internal unsafe static void DestroyErrorFormatter(format_win32_error* e)
 	{
 		pfc.au* ptr = (pfc.au*)((byte*)e + 4);
 		*(int*)((byte*)ptr + 4) = 0;
-		atj((pfc.ca*)ptr, 0u);
+		SetBufferSize((pfc.ca*)ptr, 0u);
 	}
 
 	internal unsafe static void DestroyWin32Exception(exception_win32* e)
@@ -898,28 +901,29 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// SetArraySize(0) destroys the items while the storage is still in place, and atm(0) runs only
-	/// afterwards. The item list and item array teardowns below use the same order.
+	/// SetArraySize(0) destroys the items while the storage is still in place, and
+	/// SetSlotCapacity(0) runs only afterwards. The item list and item array teardowns below use
+	/// the same order.
 	/// </summary>
 	internal unsafe static void DestroyHandleListBase(bc* e)
 	{
 		pfc.be* ptr = (pfc.be*)((byte*)e + 4);
 		SetArraySize((pfc.cd*)ptr, 0u);
-		atm((pfc.cd*)ptr, 0u);
+		SetSlotCapacity((pfc.cd*)ptr, 0u);
 	}
 
 	internal unsafe static void DestroyItemList(pfc.bd* e)
 	{
 		pfc.be* ptr = (pfc.be*)((byte*)e + 4);
 		SetArraySize((pfc.cd*)ptr, 0u);
-		atm((pfc.cd*)ptr, 0u);
+		SetSlotCapacity((pfc.cd*)ptr, 0u);
 	}
 
 	internal unsafe static void DestroyItemArray(pfc.ar* e)
 	{
 		pfc.be* ptr = (pfc.be*)((byte*)e + 4);
 		SetArraySize((pfc.cd*)ptr, 0u);
-		atm((pfc.cd*)ptr, 0u);
+		SetSlotCapacity((pfc.cd*)ptr, 0u);
 	}
 
 	/// <summary>
@@ -1132,13 +1136,13 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup1()
 	{
-		_atexit_m(&apl);
+		_atexit_m(&Cleanup1);
 	}
 
 	internal unsafe static void DestroyWideBuffer(pfc.stringcvt.bk* e)
 	{
 		*(int*)((byte*)e + 4) = 0;
-		atj((pfc.ca*)e, 0u);
+		SetBufferSize((pfc.ca*)e, 0u);
 	}
 
 	internal static void EmptyCleanup48()
@@ -1322,18 +1326,18 @@ internal partial class Module1
 		{
 			uint num2 = s + 16;
 			pfc.au* ptr = (pfc.au*)((byte*)e + 4);
-			// When the new value exceeds the field at inner offset 8, atj runs before the size
-			// field is written; otherwise the size is written first. The shrink branch at the end
-			// keeps the same ordering.
+			// When the new value exceeds the field at inner offset 8, SetBufferSize runs before the
+			// size field is written; otherwise the size is written first. The shrink branch at the
+			// end keeps the same ordering.
 			if (num2 > (uint)(*(int*)((byte*)ptr + 8)))
 			{
-				atj((pfc.ca*)ptr, num2);
+				SetBufferSize((pfc.ca*)ptr, num2);
 				*(int*)((byte*)ptr + 4) = (int)num2;
 			}
 			else
 			{
 				*(int*)((byte*)ptr + 4) = (int)num2;
-				atj((pfc.ca*)ptr, num2);
+				SetBufferSize((pfc.ca*)ptr, num2);
 			}
 			return;
 		}
@@ -1344,22 +1348,22 @@ internal partial class Module1
 		pfc.au* ptr2 = (pfc.au*)((byte*)e + 4);
 		if (s > (uint)(*(int*)((byte*)ptr2 + 8)))
 		{
-			atj((pfc.ca*)ptr2, s);
+			SetBufferSize((pfc.ca*)ptr2, s);
 			*(int*)((byte*)ptr2 + 4) = (int)s;
 		}
 		else
 		{
 			*(int*)((byte*)ptr2 + 4) = (int)s;
-			atj((pfc.ca*)ptr2, s);
+			SetBufferSize((pfc.ca*)ptr2, s);
 		}
 	}
 
 	/// <summary>
 	/// Capacity is read from offset 8, and a capacity of zero is treated as 1 so the growth loop
-	/// below can leave zero. The growth loop applies aur(num, 1) until the capacity reaches p_size.
-	/// The shrink loop then halves the capacity while a quarter of it still exceeds p_size. For
-	/// example, capacity 64 with p_size 10 goes to 32 and stops, because 32 &gt;&gt; 2 = 8 is not
-	/// above 10.
+	/// below can leave zero. The growth loop applies GrowCapacity(num, 1) until the capacity
+	/// reaches p_size. The shrink loop then halves the capacity while a quarter of it still exceeds
+	/// p_size. For example, capacity 64 with p_size 10 goes to 32 and stops, because 32 &gt;&gt; 2
+	/// = 8 is not above 10.
 	/// </summary>
 	internal unsafe static void ResizeArray(pfc.bf* e, uint p_size)
 	{
@@ -1372,7 +1376,7 @@ internal partial class Module1
 		{
 			do
 			{
-				num = aur(num, 1u);
+				num = GrowCapacity(num, 1u);
 			}
 			while (num < p_size);
 		}
@@ -1385,18 +1389,18 @@ internal partial class Module1
 			while (num >> 2 > p_size);
 		}
 		// SetArraySize reads and writes the 4-byte slots up to the larger of the old and new
-		// counts. So atm runs before it when the capacity grows and after it when the capacity
-		// stays or shrinks. Either way, every slot touched while changing the count lies within
-		// the capacity in effect at that moment.
+		// counts. So SetSlotCapacity runs before it when the capacity grows and after it when the
+		// capacity stays or shrinks. Either way, every slot touched while changing the count lies
+		// within the capacity in effect at that moment.
 		if (num > (uint)(*(int*)((byte*)e + 8)))
 		{
-			atm((pfc.cd*)e, num);
+			SetSlotCapacity((pfc.cd*)e, num);
 			SetArraySize((pfc.cd*)e, p_size);
 		}
 		else
 		{
 			SetArraySize((pfc.cd*)e, p_size);
-			atm((pfc.cd*)e, num);
+			SetSlotCapacity((pfc.cd*)e, num);
 		}
 	}
 
@@ -1483,8 +1487,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// A zero count touches nothing. Otherwise avd runs on each 4-byte slot in turn, starting at
-	/// p_items.
+	/// A zero count touches nothing. Otherwise DestroyItem runs on each 4-byte slot in turn,
+	/// starting at p_items.
 	/// </summary>
 	internal unsafe static void DestroyItems(ba* p_items, uint p_count)
 	{
@@ -1494,7 +1498,7 @@ internal partial class Module1
 		{
 			do
 			{
-				avd(ptr);
+				DestroyItem(ptr);
 				ptr = (ba*)((byte*)ptr + 4);
 				num--;
 			}
@@ -1578,18 +1582,18 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup2()
 	{
-		_atexit_m(&axg);
+		_atexit_m(&Cleanup2);
 	}
 
 	internal unsafe static void RegisterCleanup3()
 	{
-		_atexit_m(&axf);
+		_atexit_m(&Cleanup3);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsEnabled()
 	{
-		return (byte)(afw ? 1 : 0) != 0;
+		return (byte)(servicesEnabled ? 1 : 0) != 0;
 	}
 
 	internal unsafe static uint GetClientVersion(c.foobar2000_client_impl* e)
@@ -1599,7 +1603,7 @@ internal partial class Module1
 
 	internal unsafe static service_factory_base* GetServiceFactoryList(c.foobar2000_client_impl* e)
 	{
-		return age;
+		return serviceFactories;
 	}
 
 	/// <summary>
@@ -1617,16 +1621,16 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// afj is only ever set to true here, so once any call passes true it stays set even after a
-	/// later false. afw always follows the latest value.
+	/// everEnabled is only ever set to true here, so once any call passes true it stays set even
+	/// after a later false. servicesEnabled always follows the latest value.
 	/// </summary>
 	internal unsafe static void SetEnabled(c.foobar2000_client_impl* e, [MarshalAs(UnmanagedType.U1)] bool val)
 	{
 		if (val)
 		{
-			afj = true;
+			everEnabled = true;
 		}
-		afw = val;
+		servicesEnabled = val;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]

@@ -20,10 +20,10 @@ public enum __enative_startup_state { __uninitialized, __initializing, __initial
 
 internal partial class Module1
 {
-	internal static bool fy, ga, ge;
-	internal static int gb;
-	internal static uint gk;
-	internal unsafe static void* gl, gm;
+	internal static bool initializedPerProcess, initializedNative, nativeStarted;
+	internal static int domainCount;
+	internal static uint __exit_list_size;
+	internal unsafe static void* __onexitend_m, __onexitbegin_m;
 	internal static uint __native_dllmain_reason = uint.MaxValue, __native_vcclrit_reason = uint.MaxValue;
 	internal static __enative_startup_state __native_startup_state;
 
@@ -37,17 +37,17 @@ internal partial class Module1
 	}
 
 	/// <summary>Default-domain start-up applies in the default domain; native start-up until it ran.</summary>
-	internal static bool ags() => AppDomain.CurrentDomain.IsDefaultAppDomain();
-	internal static bool agt() => __native_startup_state != __enative_startup_state.__initialized;
+	internal static bool HasPerProcess() => AppDomain.CurrentDomain.IsDefaultAppDomain();
+	internal static bool HasNative() => __native_startup_state != __enative_startup_state.__initialized;
 
-	internal static void agv()
+	internal static void StartDefaultDomain()
 	{
 		_initatexit_m();
 		__native_startup_state = __enative_startup_state.__initialized;
-		fy = ga = ge = true;
+		initializedPerProcess = initializedNative = nativeStarted = true;
 	}
 
-	internal unsafe static void ahj(LanguageSupport* e)
+	internal unsafe static void InitializeDomain(LanguageSupport* e)
 	{
 		if (NeedsInitialization()) InitializeDefaultDomain(e);
 		_initatexit_app_domain();
@@ -55,28 +55,28 @@ internal partial class Module1
 		domainReady = 1;
 	}
 
-	internal unsafe static void ahm() => OnDefaultDomainExit(null);
-	internal static void ahx() => initializedFlag = true;
-	internal static bool ahy() => initializedFlag;
-	internal static void aia() => _app_exit_callback();
-	internal static void apl() { }
-	internal static void axf() { }
-	internal static void axg() { }
+	internal unsafe static void UninitializeDefaultDomain() => OnDefaultDomainExit(null);
+	internal static void MarkInitialized() => initializedFlag = true;
+	internal static bool IsInitialized() => initializedFlag;
+	internal static void OnAppDomainExit() => _app_exit_callback();
+	internal static void Cleanup1() { }
+	internal static void Cleanup3() { }
+	internal static void Cleanup2() { }
 
 	/// <summary>Resizes the block whose pointer a buffer keeps at its start.</summary>
-	internal unsafe static void atj(pfc.ca* e, uint size) => Resize((IntPtr*)e, size);
-	internal unsafe static void atm(pfc.cd* e, uint count) => Resize((IntPtr*)e, count * 4);
+	internal unsafe static void SetBufferSize(pfc.ca* e, uint size) => Resize((IntPtr*)e, size);
+	internal unsafe static void SetSlotCapacity(pfc.cd* e, uint count) => Resize((IntPtr*)e, count * 4);
 	unsafe static void Resize(IntPtr* block, uint size)
 	{
 		if (size == 0) { if (*block != IntPtr.Zero) Marshal.FreeHGlobal(*block); *block = IntPtr.Zero; }
 		else *block = *block == IntPtr.Zero ? Marshal.AllocHGlobal((int)size) : Marshal.ReAllocHGlobal(*block, (IntPtr)size);
 	}
-	internal static uint aur(uint value, uint shift) => value << (int)shift;
-	internal unsafe static void avd(ba* item) => *(int*)item = 0;
+	internal static uint GrowCapacity(uint value, uint shift) => value << (int)shift;
+	internal unsafe static void DestroyItem(ba* item) => *(int*)item = 0;
 
-	internal unsafe static int _atexit_m(delegate*<void> func) => Append(ref gm, ref gl, gk, func);
+	internal unsafe static int _atexit_m(delegate*<void> func) => Append(ref __onexitbegin_m, ref __onexitend_m, __exit_list_size, func);
 	internal unsafe static int _atexit_m_appdomain(delegate*<void> func) => Append(ref __onexitbegin_app_domain, ref __onexitend_app_domain, __exit_list_size_app_domain, func);
-	internal unsafe static void _exit_callback() => RunExitList(ref gm, ref gl);
+	internal unsafe static void _exit_callback() => RunExitList(ref __onexitbegin_m, ref __onexitend_m);
 	internal unsafe static void _app_exit_callback() => RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
 
 	unsafe static int Append(ref void* begin, ref void* end, uint size, delegate*<void> func)
