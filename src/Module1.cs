@@ -377,47 +377,20 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsSafeToInitialize()
 	{
-		int num;
 		if (__native_dllmain_reason == uint.MaxValue)
 		{
-			num = 0;
+			return true;
 		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num == 0)
+		if (__native_vcclrit_reason != uint.MaxValue)
 		{
 			return true;
 		}
-		int num2;
-		if (__native_vcclrit_reason == uint.MaxValue)
-		{
-			num2 = 0;
-		}
-		else
-		{
-			num2 = 1;
-		}
-		if ((byte)num2 != 0)
-		{
-			return true;
-		}
-		int num3;
-		if ((byte)((__native_dllmain_reason != 1) ? 0 : 1) == 0 && (byte)((__native_dllmain_reason != 0) ? 0 : 1) == 0)
-		{
-			num3 = 1;
-		}
-		else
-		{
-			num3 = 0;
-		}
-		return (byte)num3 != 0;
+		return __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
 	}
 
 	internal unsafe static int KeepAliveCallback(void* cookie)
 	{
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
@@ -430,16 +403,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
-		int num;
-		if ((HasPerProcess() && !initializedPerProcess) || (HasNative() && !initializedNative && (int)__native_startup_state == 0))
-		{
-			num = 1;
-		}
-		else
-		{
-			num = 0;
-		}
-		return (byte)num != 0;
+		return (HasPerProcess() && !initializedPerProcess) || (HasNative() && !initializedNative && __native_startup_state == 0);
 	}
 
 	internal static void ResetDomainReady()
@@ -535,7 +499,7 @@ internal partial class Module1
 				// exist, only the last one to leave reaches it.
 				bool zeroCount = Interlocked.Decrement(ref domainCount) == 0;
 				_app_exit_callback();
-				if ((byte)((!zeroCount) ? 0 : 1) != 0)
+				if (zeroCount)
 				{
 					UninitializeDefaultDomain();
 				}
@@ -703,9 +667,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (EnsureInitialized() == flag)
+		if (EnsureInitialized())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
 			__onexitbegin_m = (delegate*<void>*)(void*)intPtr;
@@ -723,8 +686,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (EnsureInitialized() == flag)
+		if (EnsureInitialized())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
 			__onexitbegin_app_domain = (delegate*<void>*)(void*)intPtr;
@@ -798,22 +760,13 @@ internal partial class Module1
 	{
 		if (p_block == null)
 		{
-			return (byte)((p_size == 0) ? 1 : 0) != 0;
+			return p_size == 0;
 		}
 		if (p_size == 0)
 		{
 			return false;
 		}
-		int num;
-		if ((IntPtr)_expand(p_block, p_size) == IntPtr.Zero)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return (byte)num != 0;
+		return _expand(p_block, p_size) != null;
 	}
 
 	/// <summary>
@@ -1520,22 +1473,13 @@ internal partial class Module1
 	{
 		if (p_block == null)
 		{
-			return (byte)((p_size == 0) ? 1 : 0) != 0;
+			return p_size == 0;
 		}
 		if (p_size == 0)
 		{
 			return false;
 		}
-		int num;
-		if ((IntPtr)_expand(p_block, p_size) == IntPtr.Zero)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return (byte)num != 0;
+		return _expand(p_block, p_size) != null;
 	}
 
 	internal unsafe static ch* CastMessageLoopSecond(message_loop* p_source)
@@ -1557,22 +1501,13 @@ internal partial class Module1
 	{
 		if (p_block == null)
 		{
-			return (byte)((p_size == 0) ? 1 : 0) != 0;
+			return p_size == 0;
 		}
 		if (p_size == 0)
 		{
 			return false;
 		}
-		int num;
-		if ((IntPtr)_expand(p_block, p_size) == IntPtr.Zero)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return (byte)num != 0;
+		return _expand(p_block, p_size) != null;
 	}
 
 	internal unsafe static ch* CastMessageLoopThird(message_loop* p_source)
@@ -1593,7 +1528,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsEnabled()
 	{
-		return (byte)(servicesEnabled ? 1 : 0) != 0;
+		return servicesEnabled;
 	}
 
 	internal unsafe static uint GetClientVersion(c.foobar2000_client_impl* e)
