@@ -8,7 +8,7 @@ using System.Windows.Forms;
 internal struct play_callback_uitest { public play_callback @base; }
 internal struct config_prettypop { public preferences_page @base; }
 internal struct menu_item_pp { public mainmenu_commands @base; }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct cl { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct GetItHandle { }
 
 /// <summary>
 /// The component's start: its settings as cfg vars, the client the export returns, and the
@@ -73,17 +73,17 @@ internal partial class Module1
 	}
 
 	/// <summary>Called once by the export: keeps the player's api and returns the client.</summary>
-	internal unsafe static c.foobar2000_client_impl* CreateClient(foobar2000_api* api)
+	internal unsafe static foobar2000_client_impl* CreateClient(foobar2000_api* api)
 	{
 		PlayerApi = api;
 		CreateConfigVars();
-		var client = New<c.foobar2000_client_impl>();
-		client->get_version = (delegate*<c.foobar2000_client_impl*, uint>)&GetClientVersion;
-		client->get_service_list = (delegate*<c.foobar2000_client_impl*, service_factory_base*>)&GetServiceFactoryList;
-		client->get_config = (delegate*<c.foobar2000_client_impl*, foobar2000_io.stream_writer*, foobar2000_io.abort_callback*, void>)&WriteClientSettings;
-		client->set_config = (delegate*<c.foobar2000_client_impl*, foobar2000_io.stream_reader*, foobar2000_io.abort_callback*, void>)&ReadClientSettings;
-		client->services_init = (delegate*<c.foobar2000_client_impl*, bool, void>)&SetEnabled;
-		client->is_debug = (delegate*<c.foobar2000_client_impl*, bool>)&QueryFlag;
+		var client = New<foobar2000_client_impl>();
+		client->get_version = (delegate*<foobar2000_client_impl*, uint>)&GetClientVersion;
+		client->get_service_list = (delegate*<foobar2000_client_impl*, service_factory_base*>)&GetServiceFactoryList;
+		client->get_config = (delegate*<foobar2000_client_impl*, foobar2000_io.stream_writer*, foobar2000_io.abort_callback*, void>)&WriteClientSettings;
+		client->set_config = (delegate*<foobar2000_client_impl*, foobar2000_io.stream_reader*, foobar2000_io.abort_callback*, void>)&ReadClientSettings;
+		client->services_init = (delegate*<foobar2000_client_impl*, bool, void>)&SetEnabled;
+		client->is_debug = (delegate*<foobar2000_client_impl*, bool>)&QueryFlag;
 
 		var callback = New<play_callback_uitest>();
 		callback->@base.on_playback_starting = (delegate*<play_callback_uitest*, int, bool, void>)&OnPlaybackStarting;

@@ -42,7 +42,7 @@ internal partial class Module1
 	internal static uint __exit_list_size_app_domain;
 
 	[FixedAddressValueType]
-	internal static j handleSlot;
+	internal static HandleSlot handleSlot;
 
 	[FixedAddressValueType]
 	internal unsafe static void* __onexitbegin_app_domain;
@@ -447,14 +447,14 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void InitializeDefaultDomain(LanguageSupport* e)
 	{
-		SetFailureMessage((f*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetFailureMessage((StringHandle*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		StartDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void RegisterUnloadEvents(LanguageSupport* e)
 	{
-		SetFailureMessage((f*)e, "The C++ module failed to load during registration for the unload events.\n");
+		SetFailureMessage((StringHandle*)e, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterUnloadHandler(new EventHandler(OnDomainUnload));
 	}
 
@@ -548,7 +548,7 @@ internal partial class Module1
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			SetFailureMessage((f*)e, "The C++ module failed to load.\n");
+			SetFailureMessage((StringHandle*)e, "The C++ module failed to load.\n");
 			// The increment sits in the finally of an empty try inside a constrained region, so it
 			// cannot be split from setting flag by a thread abort. flag is true only when
 			// domainCount was really raised, and only then does the catch undo it through
@@ -570,7 +570,7 @@ internal partial class Module1
 			{
 				CleanupAfterFailure(e, ex);
 			}
-			ReportLoadFailure(GetFailureMessage((f*)e), ex);
+			ReportLoadFailure(GetFailureMessage((StringHandle*)e), ex);
 		}
 		catch
 		{
@@ -578,19 +578,19 @@ internal partial class Module1
 			{
 				CleanupAfterFailure(e, null);
 			}
-			ReportLoadFailure(GetFailureMessage((f*)e), (Exception)null);
+			ReportLoadFailure(GetFailureMessage((StringHandle*)e), (Exception)null);
 		}
 	}
 
 	internal unsafe static LanguageSupport* ConstructLanguageSupport(LanguageSupport* e)
 	{
-		AllocateHandle((f*)e);
+		AllocateHandle((StringHandle*)e);
 		return e;
 	}
 
 	internal unsafe static void DestructLanguageSupport(LanguageSupport* e)
 	{
-		FreeHandle((f*)e);
+		FreeHandle((StringHandle*)e);
 	}
 
 	/// <summary>
@@ -599,7 +599,7 @@ internal partial class Module1
 	/// FreeHandle.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static f* AllocateHandle(f* e)
+	internal unsafe static StringHandle* AllocateHandle(StringHandle* e)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)e = (int)value;
@@ -611,7 +611,7 @@ internal partial class Module1
 	/// would then try to free handle 0.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static void FreeHandle(f* e)
+	internal unsafe static void FreeHandle(StringHandle* e)
 	{
 		IntPtr value = new IntPtr(*(int*)e);
 		GCHandle gCHandle = (GCHandle)value;
@@ -624,7 +624,7 @@ internal partial class Module1
 	/// still be allocated.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static f* SetFailureMessage(f* e, string t)
+	internal unsafe static StringHandle* SetFailureMessage(StringHandle* e, string t)
 	{
 		IntPtr value = new IntPtr(*(int*)e);
 		GCHandle gCHandle = (GCHandle)value;
@@ -632,7 +632,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal unsafe static string GetFailureMessage(f* e)
+	internal unsafe static string GetFailureMessage(StringHandle* e)
 	{
 		IntPtr value = new IntPtr(*(int*)e);
 		GCHandle gCHandle = (GCHandle)value;
@@ -701,7 +701,7 @@ internal partial class Module1
 	/// target.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static ValueType GetHandleValue(j* e)
+	internal unsafe static ValueType GetHandleValue(HandleSlot* e)
 	{
 		uint num = (uint)(*(int*)e);
 		if (num != 0)
@@ -1207,7 +1207,7 @@ internal partial class Module1
 	/// Like FreeHandle, this zeroes the slot after Free.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static void FreeGetItHandle(cl* e)
+	internal unsafe static void FreeGetItHandle(GetItHandle* e)
 	{
 		IntPtr value = new IntPtr(*(int*)e);
 		GCHandle gCHandle = (GCHandle)value;
@@ -1219,7 +1219,7 @@ internal partial class Module1
 	/// The cast throws if the handle's target is not a GetItClass, and gives null when the target
 	/// is null. The handle must not have been freed by FreeGetItHandle.
 	/// </summary>
-	internal unsafe static GetItClass GetGetItTarget(cl* e)
+	internal unsafe static GetItClass GetGetItTarget(GetItHandle* e)
 	{
 		IntPtr value = new IntPtr(*(int*)e);
 		GCHandle gCHandle = (GCHandle)value;
@@ -1531,12 +1531,12 @@ internal partial class Module1
 		return servicesEnabled;
 	}
 
-	internal unsafe static uint GetClientVersion(c.foobar2000_client_impl* e)
+	internal unsafe static uint GetClientVersion(foobar2000_client_impl* e)
 	{
 		return 73u;
 	}
 
-	internal unsafe static service_factory_base* GetServiceFactoryList(c.foobar2000_client_impl* e)
+	internal unsafe static service_factory_base* GetServiceFactoryList(foobar2000_client_impl* e)
 	{
 		return serviceFactories;
 	}
@@ -1545,12 +1545,12 @@ internal partial class Module1
 	/// Settings read and write pass straight through to WriteSettings and ReadSettings with the
 	/// same stream and abort callback.
 	/// </summary>
-	internal unsafe static void WriteClientSettings(c.foobar2000_client_impl* e, foobar2000_io.stream_writer* p_stream, foobar2000_io.abort_callback* p_abort)
+	internal unsafe static void WriteClientSettings(foobar2000_client_impl* e, foobar2000_io.stream_writer* p_stream, foobar2000_io.abort_callback* p_abort)
 	{
 		WriteSettings(p_stream, p_abort);
 	}
 
-	internal unsafe static void ReadClientSettings(c.foobar2000_client_impl* e, foobar2000_io.stream_reader* p_stream, foobar2000_io.abort_callback* p_abort)
+	internal unsafe static void ReadClientSettings(foobar2000_client_impl* e, foobar2000_io.stream_reader* p_stream, foobar2000_io.abort_callback* p_abort)
 	{
 		ReadSettings(p_stream, p_abort);
 	}
@@ -1559,7 +1559,7 @@ internal partial class Module1
 	/// everEnabled is only ever set to true here, so once any call passes true it stays set even
 	/// after a later false. servicesEnabled always follows the latest value.
 	/// </summary>
-	internal unsafe static void SetEnabled(c.foobar2000_client_impl* e, [MarshalAs(UnmanagedType.U1)] bool val)
+	internal unsafe static void SetEnabled(foobar2000_client_impl* e, [MarshalAs(UnmanagedType.U1)] bool val)
 	{
 		if (val)
 		{
@@ -1569,7 +1569,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool QueryFlag(c.foobar2000_client_impl* e)
+	internal unsafe static bool QueryFlag(foobar2000_client_impl* e)
 	{
 		return false;
 	}

@@ -4,7 +4,7 @@ namespace foo_prettypop
 {
 	/// <summary>
 	/// The component's export: the player calls it once after loading the assembly, handing its
-	/// foobar2000_api, and gets the client (a c.foobar2000_client_impl*).
+	/// foobar2000_api, and gets the client (a foobar2000_client_impl*).
 	/// </summary>
 	public static class ComponentExport
 	{

@@ -10,10 +10,10 @@ namespace std
 	[StructLayout(LayoutKind.Sequential, Size = 12)] public struct exception { }
 }
 
-/// <summary>The runtime's load-time object: its first slot holds the failure-message GCHandle (f).</summary>
+/// <summary>The runtime's load-time object: its first slot holds the failure-message GCHandle (a StringHandle).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)] public struct LanguageSupport { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct f { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] public struct j { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct StringHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] public struct HandleSlot { }
 internal class ThisModule { }
 public class Progress { public enum State { NotStarted, Started, Finished } }
 public enum __enative_startup_state { __uninitialized, __initializing, __initialized }

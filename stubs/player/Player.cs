@@ -31,7 +31,7 @@ public unsafe class Player : Form
 	readonly Timer clock = new Timer { Interval = 1000 };
 	double time;
 	foobar2000_api* api;
-	c.foobar2000_client_impl* client;
+	foobar2000_client_impl* client;
 	public List<IntPtr> Callbacks = new List<IntPtr>(), Pages = new List<IntPtr>(), Menus = new List<IntPtr>();
 
 	public Player(string playlist, string profile)
@@ -115,8 +115,8 @@ public unsafe class Player : Form
 		api->ui->is_minimized_ = (delegate*<bool>)&ApiIsMinimized;
 		api->ui->activate_ = (delegate*<void>)&ApiActivate;
 
-		client = (c.foobar2000_client_impl*)(IntPtr)export.Invoke(null, new object[] { (IntPtr)api });
-		ClientVersion = ((delegate*<c.foobar2000_client_impl*, uint>)client->get_version)(client);
+		client = (foobar2000_client_impl*)(IntPtr)export.Invoke(null, new object[] { (IntPtr)api });
+		ClientVersion = ((delegate*<foobar2000_client_impl*, uint>)client->get_version)(client);
 		if (ClientVersion != 73)
 		{
 			Log("component " + path + " has client version " + ClientVersion + ", not 73: not loaded");
@@ -124,8 +124,8 @@ public unsafe class Player : Form
 			return;
 		}
 		if (File.Exists(Store)) ReadSettings(Store);
-		((delegate*<c.foobar2000_client_impl*, bool, void>)client->services_init)(client, true);
-		var list = ((delegate*<c.foobar2000_client_impl*, service_factory_base*>)client->get_service_list)(client);
+		((delegate*<foobar2000_client_impl*, bool, void>)client->services_init)(client, true);
+		var list = ((delegate*<foobar2000_client_impl*, service_factory_base*>)client->get_service_list)(client);
 		for (var f = list; f != null; f = f->next)
 		{
 			if (f->service_class == service_factory_base.class_play_callback) Callbacks.Add((IntPtr)f->instance);
@@ -147,7 +147,7 @@ public unsafe class Player : Form
 		using (var file = File.OpenRead(store))
 		{
 			var reader = foobar2000_io.stream_reader.create(file);
-			((delegate*<c.foobar2000_client_impl*, foobar2000_io.stream_reader*, foobar2000_io.abort_callback*, void>)client->set_config)(client, reader, null);
+			((delegate*<foobar2000_client_impl*, foobar2000_io.stream_reader*, foobar2000_io.abort_callback*, void>)client->set_config)(client, reader, null);
 			foobar2000_io.stream_reader.destroy(reader);
 		}
 		Log("settings read from " + store);
@@ -161,7 +161,7 @@ public unsafe class Player : Form
 		using (var file = File.Create(store))
 		{
 			var writer = foobar2000_io.stream_writer.create(file);
-			((delegate*<c.foobar2000_client_impl*, foobar2000_io.stream_writer*, foobar2000_io.abort_callback*, void>)client->get_config)(client, writer, null);
+			((delegate*<foobar2000_client_impl*, foobar2000_io.stream_writer*, foobar2000_io.abort_callback*, void>)client->get_config)(client, writer, null);
 			foobar2000_io.stream_writer.destroy(writer);
 		}
 		Log("settings stored in " + store);

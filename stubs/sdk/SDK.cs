@@ -48,13 +48,10 @@ namespace foobar2000_io
 	[StructLayout(LayoutKind.Sequential, Size = 12)] public struct exception_io_data_truncation { }
 }
 
-namespace c
+/// <summary>The client a component's export hands the player.</summary>
+public unsafe struct foobar2000_client_impl
 {
-	/// <summary>The client a component's export hands the player.</summary>
-	public unsafe struct foobar2000_client_impl
-	{
-		public void* get_version, get_service_list, get_config, set_config, services_init, is_debug;
-	}
+	public void* get_version, get_service_list, get_config, set_config, services_init, is_debug;
 }
 
 /// <summary>The host's side, handed to the component's export: the player services it may call.</summary>
